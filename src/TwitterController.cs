@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder type with no members.
+/// </summary>
+public class TwitterController {}
