@@ -5,10 +5,10 @@ public class CreatureBtn : MonoBehaviour {
 	public CreaturesResponseController creaturesResponseController;
 	
 	/// <summary>
-	/// Clicks count only while the creature is of type Character.
+	/// Clicks count only while the creature is of type AI.
 	/// </summary>
 	void OnClick(){
-		if (creaturesResponseController.currentCreatureType != CreatureType.Character) {
+		if (creaturesResponseController.currentCreatureType != CreatureType.AI) {
 			return;
 		}
 		clicked();

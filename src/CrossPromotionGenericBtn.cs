@@ -39,7 +39,7 @@ public class CrossPromotionGenericBtn : MonoBehaviour {
 		
 		currentCPUnitData = cpu;
 		
-		if(cpu.cpType == CPType.Icon || cpu.cpType == CPType.Icon_Panel){
+		if(cpu.cpType == CPType.Icon_Bar || cpu.cpType == CPType.Icon_Panel){
 			// Each icon button gets its own material copy, so setting its texture does not change
 			// the other buttons that share the original.
 			Material m = Instantiate (material) as Material;

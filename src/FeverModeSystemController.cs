@@ -23,12 +23,17 @@ public class FeverModeSystemController : MonoBehaviour {
 
     void addListener()
     {
-
+        AdMediationController.OnIncentivizedAdCompleted += onIncentivizedAdCompleted;
     }
 
     void removeListener()
     {
+        AdMediationController.OnIncentivizedAdCompleted -= onIncentivizedAdCompleted;
+    }
 
+    void onIncentivizedAdCompleted()
+    {
+        finishedVideo();
     }
 
     void OnDestroy()

@@ -92,8 +92,7 @@ public class FlurryController : MonoBehaviour
 
 	public static bool isAdAvailableForSpace(string space, FlurryAdSize adSize)
 	{
-		FlurryAds.isAdAvailableForSpace (space, adSize);
-		return false;
+		return FlurryAds.isAdAvailableForSpace (space, adSize);
 	}
 
 	public static void fetchAndDisplayAdForSpace(string space, FlurryAdSize adSize)

@@ -95,7 +95,7 @@ public enum TestAnimationBtnType {
 	Hit, Walk, Die, Idle, Eat
 }
 
-public enum CreatureSourceFacing {
+public enum CreatureSpriteSourceFacing {
 	Left, Right
 }
 

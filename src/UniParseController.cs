@@ -53,9 +53,10 @@ public class UniParseController : MonoBehaviour {
 			yield return null;
 		}
 
-		// On error the handler is never called, so callers get no failure callback.
+		// On error the handler gets false and no items.
 		if (!string.IsNullOrEmpty(piCollection.error)){
 			Debug.Log("Error: " + piCollection.error);
+			handler(false, null);
 		}
 		else {
 			handler(true, piCollection.items);
@@ -91,6 +92,7 @@ public class UniParseController : MonoBehaviour {
 		
 		if (!string.IsNullOrEmpty(pInstance.error)){
 			Debug.Log("Error: " + pInstance.error);
+			handler(false, pInstance);
 		}
 		else {
 			handler(true, pInstance);
