@@ -56,6 +56,9 @@ public class AdMediationController : MonoBehaviour {
 	void removeListener() {
 		RemoteServiceController.OnRemoteAppConfigFetched -= onRemoteAppConfigFetched;
 		RemoteServiceController.OnRemoteAppConfigFailedToStartFetching -= onRemoteAppConfigFailedToStartFetching;
+		foreach (AdNetworkController anc in _adNetworks) {
+			removeAdNetworkListener(anc);
+		}
 	}
 	
 	void OnDestroy() {
@@ -110,6 +113,22 @@ public class AdMediationController : MonoBehaviour {
 		anc.onIncentivizedAdFailedShowing += onIncentivizedAdFailedShowing;
 		anc.onIncentivizedAdFailedLoading += onIncentivizedAdFailedLoading;
 		anc.onIncentivizedAdCompleted += onIncentivizedAdCompleted;
+	}
+	
+	void removeAdNetworkListener(AdNetworkController anc) {
+		anc.onInterstitialShowed -= onInterstitialShowed;
+		anc.onInterstitialClosed -= onAdClosed;
+		anc.onInterstitialFailedShowing -= onInterstitialFailedShowing;
+		anc.onInterstitialFailedLoading -= onInterstitialFailedLoading;
+		anc.onVideoShowed -= onVideoShowed;
+		anc.onVideoClosed -= onAdClosed;
+		anc.onVideoFailedShowing -= onVideoFailedShowing;
+		anc.onVideoFailedLoading -= onVideoFailedLoading;
+		anc.onIncentivizedAdShowed -= onIncentivizedAdShowed;
+		anc.onIncentivizedAdClosed -= onAdClosed;
+		anc.onIncentivizedAdFailedShowing -= onIncentivizedAdFailedShowing;
+		anc.onIncentivizedAdFailedLoading -= onIncentivizedAdFailedLoading;
+		anc.onIncentivizedAdCompleted -= onIncentivizedAdCompleted;
 	}
 	
 	#region Ad Network Events
