@@ -31,10 +31,12 @@ public class GameController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The cross-promotion panel and ad mediation wait for the events of this fetch.
+	/// The cross-promotion panel and ad mediation wait for the events of the app config fetch;
+	/// remote points are redeemed once a launch.
 	/// </summary>
 	void Start() {
 		RemoteServiceController.GetRemoteAppConfig();
+		RemoteServiceController.GetRemotePoints();
 	}
 	
 	public static GameController GetInstance() {
