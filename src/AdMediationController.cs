@@ -24,6 +24,12 @@ public class AdMediationController : MonoBehaviour {
 	public static System.Action OnIncentivizedAdFailedLoading;
 	public static System.Action OnIncentivizedAdCompleted;
 	
+	/// <summary>
+	/// A load that neither succeeds nor fails within this time counts as failed, as a network that
+	/// does not serve the ad type (Chartboost has no plain video) never answers.
+	/// </summary>
+	public float loadTimeoutSec = 10f;
+	
 	static AdMediationController _Instance;
 	
 	AdMediationProfile _adMediationProfile;
@@ -215,7 +221,13 @@ public class AdMediationController : MonoBehaviour {
 			case ADType.Video: anc.loadVideo(); break;
 			case ADType.IncentivizedAd: anc.loadIncentivizedAd(); break;
 		}
+		float timeout = Time.time + loadTimeoutSec;
 		while (!_isLoadFailed && !isAdAvailable(anc, adType)) {
+			if (Time.time >= timeout) {
+				Debug.LogWarning("- AMC - " + adType + " not loaded on " + anc.getAdNetworkType() + " in time");
+				adFailedLoading(adType == ADType.Interstitial ? OnInterstitialFailedLoading : adType == ADType.Video ? OnVideoFailedLoading : OnIncentivizedAdFailedLoading);
+				break;
+			}
 			yield return null;
 		}
 		if (_isLoadFailed) {

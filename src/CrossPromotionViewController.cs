@@ -371,6 +371,7 @@ public class CrossPromotionViewController : MonoBehaviour
             // Falls back to an empty name with no categories, which the later _categoryProfileMap
             // lookup cannot find.
             currentCategory = _categoryOrder.Count > 0 ? _categoryOrder[0].name : string.Empty;
+            currentPage = 0;
             updateCategoryBar();
         }
         else
