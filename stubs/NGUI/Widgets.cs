@@ -51,21 +51,8 @@ public class UIGrid : MonoBehaviour {
 	}
 }
 
-// Active children in order, columns per row (0: one row); with no sizes known each cell is its padding on both sides.
-public class UITable : MonoBehaviour {
-	public int columns;
-	public Vector2 padding;
-
-	public void Reposition() {
-		int i = 0;
-		foreach (Transform t in transform) {
-			if (!t.gameObject.activeSelf) continue;
-			int col = columns > 0 ? i % columns : i, row = columns > 0 ? i / columns : 0;
-			t.localPosition = new Vector3(padding.x * (2 * col + 1), -padding.y * (2 * row + 1), t.localPosition.z);
-			i++;
-		}
-	}
-}
+// The category table: the scripts hold it but never lay it out.
+public class UITable : MonoBehaviour {}
 
 // Steps the UISprite on its object through the atlas sprites named namePrefix + number, in number order.
 public class UISpriteAnimation : MonoBehaviour {
