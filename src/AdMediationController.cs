@@ -32,7 +32,6 @@ public class AdMediationController : MonoBehaviour {
 	
 	static AdMediationController _Instance;
 	
-	AdMediationProfile _adMediationProfile;
 	List<AdNetworkController> _adNetworks = new List<AdNetworkController>();
 	List<int> _weights = new List<int>();
 	bool _inited = false;
@@ -80,16 +79,16 @@ public class AdMediationController : MonoBehaviour {
 	}
 	
 	void init() {
-		_adMediationProfile = AppConfigController.GetInstance().currentAppConfig.adMediationProfile;
-		foreach (AdNetworkProfile anp in _adMediationProfile.adNetworkProfiles) {
+		AdMediationProfile adMediationProfile = AppConfigController.GetInstance().currentAppConfig.adMediationProfile;
+		foreach (AdNetworkProfile anp in adMediationProfile.adNetworkProfiles) {
 			AdNetworkController anc = getAdNetworkController(anp.network);
 			addAdNetworkListener(anc);
 			_adNetworks.Add(anc);
 			_weights.Add(anp.weight);
 		}
-		startAutoShow("autoShowInterstitial", _adMediationProfile.autoShowInterstitialInterval);
-		startAutoShow("autoShowVideo", _adMediationProfile.autoShowVideoInterval);
-		startAutoShow("autoShowIncentivizedAd", _adMediationProfile.autoShowIncentivizedAdInterval);
+		startAutoShow("autoShowInterstitial", adMediationProfile.autoShowInterstitialInterval);
+		startAutoShow("autoShowVideo", adMediationProfile.autoShowVideoInterval);
+		startAutoShow("autoShowIncentivizedAd", adMediationProfile.autoShowIncentivizedAdInterval);
 		_inited = true;
 		if (OnInited != null) {
 			OnInited();

@@ -33,7 +33,6 @@ public abstract class Fixture : IDisposable {
 			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				if (!f.IsInitOnly && !f.IsLiteral && (f.Name == "_Instance" || typeof(Delegate).IsAssignableFrom(f.FieldType)))
 					f.SetValue(null, null);
-		ParseServer.Reset();
 	}
 
 	public void Dispose() {
