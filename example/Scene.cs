@@ -260,7 +260,7 @@ public sealed class Scene {
 			b.gameViewController = gvc;
 			b.gameBtnType = t;
 		}
-		foreach (var t in new[] { DebugBtn.debugType.Regen, DebugBtn.debugType.ResetLv }) {
+		if (o.debug) foreach (var t in new[] { DebugBtn.debugType.Regen, DebugBtn.debugType.ResetLv }) {
 			var b = Tappable(Obj(t.ToString(), gv)).AddComponent<DebugBtn>();
 			b.dt = t;
 			b.cg = gen;
@@ -389,6 +389,7 @@ public sealed class Scene {
 		var c = g.GetComponent<Collider>();
 		if (c == null) return name + " has no collider";
 		if (!c.enabled) return name + "'s collider is disabled";
+		Host.RunPendingStarts();	// the engine sends taps during a frame's Update, after its pending Starts
 		g.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 		return null;
 	}

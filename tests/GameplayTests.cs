@@ -39,7 +39,7 @@ public class GameplayTests : Fixture {
 	}
 
 	[Fact]
-	public void Pool_EatenGoBackEmptyFieldAnnouncedRegenReturnsAll() {
+	public void Pool_EatenGoBackEmptyFieldAnnounced_NoDebugButtonsInRelease() {
 		Build();
 		int empty = 0;
 		CreatureGenerator.OnEmptyGenedChar += () => empty++;
@@ -48,13 +48,22 @@ public class GameplayTests : Fixture {
 		Assert.Equal(1, empty);
 		Assert.False(Active("Creature1"));
 		Assert.Equal(new[] { "Creature2", "Creature3", "Creature4", "Creature5", "Creature6", "Creature1" }, Gen.creature.Select(g => g.name));
-		Host.Wait(3f);
+		Assert.Null(s.Find("Regen"));
+		Assert.Null(s.Find("ResetLv"));
+	}
+
+	[Fact]
+	public void Pool_DebugRegenReturnsAllWithoutEmptyFieldEvent() {
+		Build(new DeviceOptions { debug = true });
+		int empty = 0;
+		CreatureGenerator.OnEmptyGenedChar += () => empty++;
+		Host.Wait(2f);
 		Assert.Null(s.Click("Regen"));
 		Assert.Empty(Gen.genedCreature);
-		Assert.False(Active("Creature2") || Active("Creature3"));
-		Assert.Equal(new[] { "Creature4", "Creature5", "Creature6", "Creature1", "Creature3", "Creature2" }, Gen.creature.Select(g => g.name));
-		Assert.Equal(1, empty);
-		Host.Wait(14f);
+		Assert.False(Active("Creature1") || Active("Creature2"));
+		Assert.Equal(new[] { "Creature3", "Creature4", "Creature5", "Creature6", "Creature2", "Creature1" }, Gen.creature.Select(g => g.name));
+		Assert.Equal(0, empty);
+		Host.Wait(6f);
 		Assert.Empty(Gen.creature);
 		Assert.Equal(6, Gen.genedCreature.Count);
 	}
@@ -62,10 +71,11 @@ public class GameplayTests : Fixture {
 	[Fact]
 	public void KnockOutThenEat_GivesExperienceAndPopup() {
 		Build();
-		Host.Wait(2.1f);
+		Host.Wait(2f);	// the frame Creature1 spawns in: the tap lands after its Start, as in the engine
 		Assert.Null(s.Click("Creature1"));
 		Host.Wait(0.3f);
 		Assert.StartsWith("hero_1_att_", Sprite("Player"));
+		Host.Wait(0.9f);
 		Assert.StartsWith("critter_1_dead_", Sprite("Creature1"));
 		Assert.Null(s.Click("Creature1"));
 		Host.Wait(0.1f);
@@ -131,7 +141,7 @@ public class GameplayTests : Fixture {
 
 	[Fact]
 	public void ResetLv_BackToLevelOneAndSaved() {
-		Build(new DeviceOptions { prefsFile = Prefs(3, 4) });
+		Build(new DeviceOptions { prefsFile = Prefs(3, 4), debug = true });
 		Host.Wait(0.1f);
 		Assert.Equal("4/8", Text("ExpLabel"));
 		Assert.Null(s.Click("ResetLv"));

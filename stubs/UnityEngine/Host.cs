@@ -39,11 +39,7 @@ public static class Host {
 
 	// One frame: pending Starts, clock, Update, due Invokes, coroutines, LateUpdate, end-of-frame destroys.
 	public static void Step() {
-		for (bool any = true; any; ) {
-			any = false;
-			foreach (var b in Live())
-				if (!b.started && Runs(b)) { any = true; b.started = true; Call(b, "Start"); }
-		}
+		RunPendingStarts();
 		Time.frameCount++;
 		Time.time = (float)(Time.frameCount * (double)frameTime);
 		Time.deltaTime = frameTime;
@@ -64,6 +60,15 @@ public static class Host {
 		var dead = doomed.ToArray();
 		doomed.Clear();
 		foreach (var o in dead) o.Kill();
+	}
+
+	// Start of every behaviour that is enabled and active and has not started (and of those their Starts enable).
+	public static void RunPendingStarts() {
+		for (bool any = true; any; ) {
+			any = false;
+			foreach (var b in Live())
+				if (!b.started && Runs(b)) { any = true; b.started = true; Call(b, "Start"); }
+		}
 	}
 
 	// Steps frames until that much game time has passed.
