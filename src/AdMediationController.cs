@@ -78,7 +78,16 @@ public class AdMediationController : MonoBehaviour {
 		init();
 	}
 	
+	/// <summary>
+	/// A later config callback sets the networks and auto-show timers up anew from its profile.
+	/// </summary>
 	void init() {
+		foreach (AdNetworkController anc in _adNetworks) {
+			removeAdNetworkListener(anc);
+		}
+		_adNetworks.Clear();
+		_weights.Clear();
+		CancelInvoke();
 		AdMediationProfile adMediationProfile = AppConfigController.GetInstance().currentAppConfig.adMediationProfile;
 		foreach (AdNetworkProfile anp in adMediationProfile.adNetworkProfiles) {
 			AdNetworkController anc = getAdNetworkController(anp.network);

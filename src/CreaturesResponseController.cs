@@ -108,9 +108,8 @@ public class CreaturesResponseController : MonoBehaviour {
 			setAsPlayer();
 			walkToNextTarget ();
 		} else {
-			// When this test passes, index GetCurrentLv() still fails if it equals
-			// creatureProfile.Length, and the else branch uses the same index.
-			if (creatureProfile.Length >= GameController.GetCurrentLv ()) {
+			// A level past the last profile takes the last profile.
+			if (creatureProfile.Length > GameController.GetCurrentLv ()) {
 				currentLv = creatureProfile[GameController.GetCurrentLv ()].enemyLv;
 				if (creatureProfile[GameController.GetCurrentLv ()].isSpecial) {
 					// If no special atlas exists for this level, the sprite keeps whatever atlas
@@ -124,7 +123,8 @@ public class CreaturesResponseController : MonoBehaviour {
 					uis_root.atlas = atlas[creatureProfile[GameController.GetCurrentLv ()].enemyLv];
 				}		
 			} else {
-				uis_root.atlas = atlas[creatureProfile[GameController.GetCurrentLv ()].enemyLv];
+				currentLv = creatureProfile[creatureProfile.Length - 1].enemyLv;
+				uis_root.atlas = atlas[currentLv];
 			}
 
 			
@@ -167,6 +167,10 @@ public class CreaturesResponseController : MonoBehaviour {
 			LevelUpViewController.OnFinishEff-=onFinishEff;
 		}
 	}
+
+	void OnDestroy(){
+		removeListener();
+	}
 	
 	/// <summary>
 	/// On level-up the player takes the new level's atlas and restarts its animation; an enemy
@@ -175,7 +179,7 @@ public class CreaturesResponseController : MonoBehaviour {
 	void onLevelUp(int lv){
 		if(currentCreatureType == CreatureType.Player){
 			
-			if (creatureProfile.Length >= GameController.GetCurrentLv ()) {
+			if (creatureProfile.Length > GameController.GetCurrentLv ()) {
 				currentLv = creatureProfile[GameController.GetCurrentLv ()].enemyLv;
 				if (creatureProfile[GameController.GetCurrentLv ()].isSpecial) {
 					if (specialAtlas.Length > creatureProfile [GameController.GetCurrentLv ()].enemyLv) {
@@ -187,7 +191,8 @@ public class CreaturesResponseController : MonoBehaviour {
 					uis_root.atlas = atlas[creatureProfile[GameController.GetCurrentLv ()].enemyLv];
 				}		
 			} else {
-				uis_root.atlas = atlas[creatureProfile[GameController.GetCurrentLv ()].enemyLv];
+				currentLv = creatureProfile[creatureProfile.Length - 1].enemyLv;
+				uis_root.atlas = atlas[currentLv];
 			}
 
 			

@@ -20,10 +20,11 @@ public class CrossPromotionGenericBtn : MonoBehaviour {
 	
 	/// <summary>
 	/// The material destroyed here is the per-button copy made in updateCPUnitData; its texture is
-	/// read after the Destroy call.
+	/// read after the Destroy call. An image still on its way is no longer waited for.
 	/// </summary>
 	public void enableBtn(bool b){
 		
+		removeListener();
 		gameObject.SetActive(b);
 		if(_isUsingNewMaterial && uit_icon.material != null){
 			Destroy (uit_icon.material);
@@ -55,6 +56,7 @@ public class CrossPromotionGenericBtn : MonoBehaviour {
 		// The icon stays hidden with the loading spinner on until the fetched image arrives.
 		uit_icon.enabled = false;
 		
+		removeListener();
 		addListener();
 		if (rotate != null) {
 			rotate.activeLoading(true);
@@ -69,6 +71,10 @@ public class CrossPromotionGenericBtn : MonoBehaviour {
 	
 	void removeListener(){
 		CPController.OnImageFetched -= onImageFeteched;
+	}
+	
+	void OnDestroy(){
+		removeListener();
 	}
 	
 	/// <summary>

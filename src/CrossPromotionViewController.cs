@@ -22,8 +22,7 @@ public class CrossPromotionViewController : MonoBehaviour
 
     CPData _currentCPData;
     /// <summary>
-    /// Built by initData, which appends without clearing, so each config callback adds the units
-    /// again.
+    /// Built anew by initData at each config callback.
     /// </summary>
     Dictionary<string, List<CPUnitData>> _categoryTypeMap = new Dictionary<string, List<CPUnitData>>();
     Dictionary<CPType, List<CPUnitData>> _cpTypeMap = new Dictionary<CPType, List<CPUnitData>>();
@@ -175,7 +174,7 @@ public class CrossPromotionViewController : MonoBehaviour
         if (string.IsNullOrEmpty(cud.urlScheme))
         {
             Application.OpenURL(cud.storeURL);
-            FlurryController.logEventWithParameters("CP System", cud.cpType.ToString(), "CP system To download URL:" + cud.urlScheme);
+            FlurryController.logEventWithParameters("CP System", cud.cpType.ToString(), "CP system To download URL:" + cud.storeURL);
         }
         else
         {
@@ -279,6 +278,9 @@ public class CrossPromotionViewController : MonoBehaviour
 
     void initData()
     {
+        _categoryTypeMap.Clear();
+        _cpTypeMap.Clear();
+        _categoryProfileMap.Clear();
         for (int i = 0; i < _currentCPData.cpUnitData.Count; ++i)
         {
             if (!_categoryTypeMap.ContainsKey(_currentCPData.cpUnitData[i].category))
@@ -309,8 +311,11 @@ public class CrossPromotionViewController : MonoBehaviour
             }
         }
 
-        // Throws KeyNotFoundException if the data has no Banner_Panel_FullScreen units, since the
-        // key is only added when such a unit exists.
+        // Data without Banner_Panel_FullScreen units still gets an empty list to page through.
+        if (!_cpTypeMap.ContainsKey(CPType.Banner_Panel_FullScreen))
+        {
+            _cpTypeMap.Add(CPType.Banner_Panel_FullScreen, new List<CPUnitData>());
+        }
         GenericUtils.Shuffle<CPUnitData>(_cpTypeMap[CPType.Banner_Panel_FullScreen]);
 
         sortCategory();
@@ -480,12 +485,11 @@ public class CrossPromotionViewController : MonoBehaviour
     }
     void loadFullScreenPage()
     {
-        // Pages through all full-screen banners, not only those of the current category, though
-        // the page count comes from the category.
-        List<CPUnitData> l = _cpTypeMap[CPType.Banner_Panel_FullScreen];
-        // A page past the end shows the last banner; an empty list would make this index -1 and
-        // throw.
-        CPUnitData cud = l[currentPage < l.Count ? currentPage : l.Count - 1];
+        // Pages through the shuffled full-screen banners of the current category, as many as its
+        // page count.
+        List<CPUnitData> l = _cpTypeMap[CPType.Banner_Panel_FullScreen].FindAll(u => u.category == currentCategory);
+        // A page past the end shows the last banner; a category without banners shows none.
+        CPUnitData cud = l.Count > 0 ? l[currentPage < l.Count ? currentPage : l.Count - 1] : null;
         if (cud == null)
         {
             return;
@@ -546,7 +550,12 @@ public class CrossPromotionViewController : MonoBehaviour
                 validBannerList.Add(l[i]);
             }
         }
-        // Throws if the category has no horizontal banner, since index 0 of an empty list is read.
+        // A category without a horizontal banner shows no poster.
+        btn_smallPromotionPoster.enableBtn(validBannerList.Count > 0);
+        if (validBannerList.Count == 0)
+        {
+            return;
+        }
         btn_smallPromotionPoster.updateCPUnitData(validBannerList[validBannerList.Count > 1 ? Random.Range(0, validBannerList.Count) : 0]);
     }
     #endregion

@@ -171,10 +171,10 @@ public class RemoteServiceController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// On failure nothing is raised; a null array on success would throw at the Length call.
+	/// On failure, or with no result array, nothing is raised.
 	/// </summary>
 	static void onRemotePointsGot(bool succeed, ParseInstance[] pInstances) {
-		if(succeed) {
+		if(succeed && pInstances != null) {
 			Debug.Log("- RSC - Remote Points Instance Got: " + pInstances.Length);
 			RedeemRemotePoints(pInstances);
 		}

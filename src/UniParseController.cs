@@ -25,8 +25,8 @@ public class UniParseController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Builds where={"k":"v",...} with every value sent as a JSON string, so non-string fields
-	/// compare as text.
+	/// Builds where={"k":v,...} with booleans and numbers sent as JSON literals and every other
+	/// value as a JSON string.
 	/// </summary>
 	IEnumerator findParseObject(string className, Dictionary<string, object> whereData, RemoteServiceController.BoolParseInstanceArrayDelegate handler) {
 		ParseClass inspectClass = new ParseClass("/classes/" + className);
@@ -36,11 +36,10 @@ public class UniParseController : MonoBehaviour {
 		if(whereData != null) {
 			data = "where={";
 			foreach(KeyValuePair<string, object> kvp in whereData) {
-				data += "\"" + escapeJsonString(kvp.Key) + "\":\"" + escapeJsonString(kvp.Value) + "\",";
+				data += "\"" + escapeJsonString(kvp.Key) + "\":" + jsonValue(kvp.Value) + ",";
 			}
-			// Drops the trailing comma; an empty dictionary would instead remove the opening
-			// brace.
-			data = data.Remove(data.Length - 1, 1);
+			// Drops the trailing comma, if any.
+			data = data.TrimEnd(',');
 			data += "}";
 
 			piCollection = inspectClass.List(data);
@@ -64,10 +63,22 @@ public class UniParseController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Escapes only backslashes and double quotes before embedding in the query.
+	/// Escapes backslashes, double quotes and control characters before embedding in the query.
 	/// </summary>
 	static string escapeJsonString(object value) {
-		return System.Convert.ToString(value).Replace("\\", "\\\\").Replace("\"", "\\\"");
+		string s = System.Convert.ToString(value).Replace("\\", "\\\\").Replace("\"", "\\\"");
+		return System.Text.RegularExpressions.Regex.Replace(s, "[\\x00-\\x1f]", m => "\\u" + ((int)m.Value[0]).ToString("x4"));
+	}
+
+	static string jsonValue(object value) {
+		System.TypeCode tc = System.Convert.GetTypeCode(value);
+		if (tc == System.TypeCode.Boolean) {
+			return (bool)value ? "true" : "false";
+		}
+		if (tc >= System.TypeCode.SByte && tc <= System.TypeCode.Decimal) {
+			return System.Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture);
+		}
+		return "\"" + escapeJsonString(value) + "\"";
 	}
 
 

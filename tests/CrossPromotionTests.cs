@@ -85,6 +85,38 @@ public class CrossPromotionTests : Fixture {
 	}
 
 	[Fact]
+	public void FullScreen_ShowsTheCategorysOwnBanners_NoPosterWithoutHorizontalBanner() {
+		FullScreen(new DeviceOptions { parseDataFolder = Data(new[] { Row("", 2, edit: x => x
+			.Replace("<category>More</category><cpType>Banner_Panel_Horizontal<", "<category>Extra</category><cpType>Banner_Panel_FullScreen<")
+			.Replace("</cpCategoryProfiles>", "<CPCategoryProfile><name>Extra</name><iconID>cp_extra</iconID><order>2</order><type>FullScreenBanner</type></CPCategoryProfile></cpCategoryProfiles>")) }) });
+		string Banner() => s.Find<CrossPromotionGenericBtn>("FullScreenBanner").currentCPUnitData.urlScheme;
+		string first = Banner();
+		Assert.Null(s.Click("CPNext"));
+		Assert.Equal(new[] { "exampleapp1", "exampleapp2" }, new[] { first, Banner() }.OrderBy(x => x));
+		Assert.Null(s.Click("CategoryBtn(Clone)#2"));
+		Assert.False(Active("HorizontalBanner"));
+		Assert.Null(s.Click("CategoryBtn(Clone)#3"));
+		Assert.Equal("exampleapp3", Banner());
+	}
+
+	[Fact]
+	public void Panel_ShownWithoutFullScreenBanners() {
+		FullScreen(new DeviceOptions { parseDataFolder = Data(new[] { Row("", 2, edit: x => x.Replace("Banner_Panel_FullScreen", "Icon_Panel")) }) });
+		Assert.Equal(CrossPromotionViewState.FullScreenCP, Cp.currentState);
+		Assert.NotNull(s.Click("CPNext"));
+	}
+
+	[Fact]
+	public void IconButtons_HiddenOrReloadedBeforeTheirImage_StopListening() {
+		FullScreen();
+		Host.Step();
+		Assert.Null(s.Click("CategoryBtn(Clone)#2"));
+		Assert.Null(s.Click("CPNext"));
+		Host.Wait(0.1f);
+		Assert.Null(CPController.OnImageFetched);
+	}
+
+	[Fact]
 	public void IconTap_OpensInstalledAppElseStore_Logged() {
 		FullScreen(new DeviceOptions { installed = { "exampleapp4" } });
 		Assert.Null(s.Click("CategoryBtn(Clone)#2"));

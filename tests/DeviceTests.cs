@@ -34,6 +34,8 @@ public class DeviceTests : Fixture {
 		Assert.Null(s.Click("CategoryBtn(Clone)#2"));
 		Assert.Null(s.Click("CategoryBtn(Clone)#2"));
 		Assert.Equal(1, Count("Flurry: logEventWithParameters \"CP System\" {Category Clicked=Puzzle} timed=False"));
+		FlurryController.fetchAdForSpace("Bottom", FlurryAdSize.Bottom);
+		Assert.True(FlurryController.isAdAvailableForSpace("Bottom", FlurryAdSize.Bottom));
 	}
 
 	[Fact]

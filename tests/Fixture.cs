@@ -76,13 +76,14 @@ public abstract class Fixture : IDisposable {
 		return dir;
 	}
 
-	// An AppConfig row: the local config with another versionCode, network weights and an auto-show interval.
-	protected static object Row(string forVersion, int version, bool debug = false, string app = App, int cb = 1, int hz = 1, int auto = -1, string autoAd = "Interstitial") {
+	// An AppConfig row: the local config with another versionCode, network weights, an auto-show interval and any other edit.
+	protected static object Row(string forVersion, int version, bool debug = false, string app = App, int cb = 1, int hz = 1, int auto = -1, string autoAd = "Interstitial", Func<string, string> edit = null) {
 		var xml = File.ReadAllText(Path.Combine(Host.resourcesPath, "AppConfig.xml"))
 			.Replace("<versionCode>1<", "<versionCode>" + version + "<")
 			.Replace("Chartboost</network><weight>1<", "Chartboost</network><weight>" + cb + "<")
 			.Replace("Heyzap</network><weight>1<", "Heyzap</network><weight>" + hz + "<")
 			.Replace("<autoShow" + autoAd + "Interval>-1<", "<autoShow" + autoAd + "Interval>" + auto + "<");
+		xml = edit == null ? xml : edit(xml);
 		return new { appID = app, forVersion, debug, appConfig = xml };
 	}
 }

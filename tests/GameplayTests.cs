@@ -126,6 +126,30 @@ public class GameplayTests : Fixture {
 		Assert.False(Active("LevelUpRoot"));
 	}
 
+	[Fact]
+	public void LevelAtProfileCount_PlayerAndCreaturesTakeTheLastProfile() {
+		Build(new DeviceOptions { prefsFile = Prefs(3, 7) });
+		foreach (var c in Host.objects.Select(g => g.GetComponent<CreaturesResponseController>()).Where(c => c != null))
+			c.creatureProfile = c.creatureProfile.Take(4).ToArray();
+		Host.Wait(2.1f);
+		Eat("Creature1");
+		Assert.Equal(4, Player.currentLv);
+		Assert.StartsWith("hero_3_", Sprite("Player"));
+		Host.Wait(1f);
+		Assert.StartsWith("critter_3_", Sprite("Creature2"));
+	}
+
+	[Fact]
+	public void DestroyedCreature_LeavesTheEvents() {
+		Build();
+		Host.Wait(2f);
+		var c = s.Find<CreaturesResponseController>("Creature1");
+		Object.Destroy(c.gameObject);
+		Host.Step();
+		Assert.DoesNotContain(c, GameController.OnLevelUp.GetInvocationList().Select(d => d.Target));
+		Assert.DoesNotContain(c, FeverModeSystemController.OnFeverModeEnd.GetInvocationList().Select(d => d.Target));
+	}
+
 	[Theory]
 	[InlineData(1, 1, 1, "2/3")]
 	[InlineData(4, 11, 4, "12/12")]

@@ -47,6 +47,19 @@ public class RemoteTests : Fixture {
 	}
 
 	[Fact]
+	public void RemoteConfig_FetchedAgain_PanelAndNetworksBuiltAnew() {
+		Build(new DeviceOptions { prefsFile = Prefs(slots: 2, tutorial: 1) });
+		Host.Wait(0.6f);
+		RemoteServiceController.GetRemoteAppConfig();
+		Host.Wait(1.5f);
+		Assert.Null(s.Click("GetFeverMode"));
+		Host.Wait(0.2f);
+		Assert.Equal(3, Player.savedFeverModeSlot);
+		Assert.Null(s.Click("CPToggle"));
+		Assert.Equal(3, Cp.currentCategoryOwnedPage);
+	}
+
+	[Fact]
 	public void RemotePoints_UnredeemedRowsRedeemedAtLaunchOnce() {
 		Build();
 		var got = new List<int>();
@@ -74,5 +87,15 @@ public class RemoteTests : Fixture {
 		RemoteServiceController.GetRemotePoints();
 		Host.Wait(0.2f);
 		Assert.Equal(new[] { 1 }, got);
+
+		ParseInstance[] found = null;
+		UniParseController.FindParseObject("RemotePoints", new Dictionary<string, object> { ["amount"] = 4 }, (ok, rows) => found = rows);
+		Host.Step();
+		Assert.Equal("device-1", Assert.Single(found).Get<string>("deviceID"));
+		bool? stamped = null;
+		Application.internetReachability = NetworkReachability.NotReachable;
+		UniParseController.UpdateParseObject(found[0], new Dictionary<string, object> { ["redeemDate"] = "now" }, (ok, row) => stamped = ok);
+		Host.Step();
+		Assert.False(stamped);
 	}
 }

@@ -119,7 +119,7 @@ public static class ParseServer {
 		return kind == JsonValueKind.String ? node.GetValue<string>() : kind == JsonValueKind.True ? "true" : kind == JsonValueKind.False ? "false" : node.ToJsonString();
 	}
 
-	/// <summary>Answers "where={...}" (each field matched as text; a missing field doesn't match) or "" (all rows).</summary>
+	/// <summary>Answers "where={...}" (each field matched by JSON value, type included, as Parse does; a missing field doesn't match) or "" (all rows).</summary>
 	internal static string find(string endpoint, string query, out List<JsonObject> found) {
 		found = null;
 		List<JsonObject> rows;
@@ -140,11 +140,7 @@ public static class ParseServer {
 	static bool matches(JsonObject row, JsonObject where) {
 		foreach (KeyValuePair<string, JsonNode> condition in where) {
 			JsonNode value = row[condition.Key];
-			if (value == null || condition.Value == null)
-				return false;
-			JsonValueKind kind = value.GetValueKind();
-			bool isBool = kind == JsonValueKind.True || kind == JsonValueKind.False;
-			if (!string.Equals(text(value), text(condition.Value), isBool ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal))
+			if (value == null || condition.Value == null || !JsonNode.DeepEquals(value, condition.Value))
 				return false;
 		}
 		return true;
