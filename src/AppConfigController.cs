@@ -31,7 +31,7 @@ public class AppConfigController : MonoBehaviour {
 		if (string.IsNullOrEmpty(xml)) {
 			xml = ((TextAsset)Resources.Load("AppConfig")).text;
 		}
-		currentAppConfig = XMLSerializer.Deserialize2<AppConfig>(xml);
+		currentAppConfig = XMLSerializer.Deserialize<AppConfig>(xml);
 	}
 	
 	public CPData getCPData() {

@@ -37,7 +37,7 @@ public class GameData : MonoBehaviour {
 	
 	void loadPlayerData() {
 		string xml = PlayerPrefs.GetString(PLAYER_DATA_KEY, string.Empty);
-		currentPlayerData = string.IsNullOrEmpty(xml) ? new PlayerData() : XMLSerializer.Deserialize2<PlayerData>(xml);
+		currentPlayerData = string.IsNullOrEmpty(xml) ? new PlayerData() : XMLSerializer.Deserialize<PlayerData>(xml);
 	}
 	
 	public void savePlayerData() {

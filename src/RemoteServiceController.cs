@@ -87,7 +87,7 @@ public class RemoteServiceController : MonoBehaviour {
 						if(debug != isDebug) { continue; }
 
 						if(forVersion == string.Empty) {
-							defaultConfig = XMLSerializer.Deserialize2<AppConfig>(configData);
+							defaultConfig = XMLSerializer.Deserialize<AppConfig>(configData);
 						}
 
 						// Break stops at the first versioned match; a default row later in the
@@ -95,7 +95,7 @@ public class RemoteServiceController : MonoBehaviour {
 						// anyway.
 						if(forVersion == currentAppVersion) {
 							newConfigExistForCurrentAppVersion = true;
-							currentConfig = XMLSerializer.Deserialize2<AppConfig>(configData);
+							currentConfig = XMLSerializer.Deserialize<AppConfig>(configData);
 							break;
 						}
 					}

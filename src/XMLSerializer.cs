@@ -6,7 +6,7 @@ using System.Xml.Serialization;
 /// </summary>
 public class XMLSerializer {
 	
-	public static T Deserialize2<T>(string xml) {
+	public static T Deserialize<T>(string xml) {
 		XmlSerializer serializer = new XmlSerializer(typeof(T));
 		using (StringReader reader = new StringReader(xml)) {
 			return (T)serializer.Deserialize(reader);
