@@ -39,7 +39,7 @@ public class CheckingDeviceLanguage : MonoBehaviour {
 	/// <value>The current device language.</value>
 	public string checkCurrentDeviceLanguage() {
 		
-		string lan = lan = SwitchProjectController.GetInstance().getDefaultLanguage();
+		string lan = SwitchProjectController.GetInstance().getDefaultLanguage();
 		// The override applies only in development builds. debugLanguage is returned as is, but
 		// updateLocalization still swaps it for the default if Localization does not know it.
 		if (isDebug && Debug.isDebugBuild) {
@@ -90,16 +90,16 @@ public class CheckingDeviceLanguage : MonoBehaviour {
 		string[] knownLanguages = Localization.knownLanguages;
 		
 		// all know language have to be add in this list
-		System.Collections.Generic.List<string> temp = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> knownLanguageList = new System.Collections.Generic.List<string>();
 		
 		for(int i=0;i<knownLanguages.Length;i++){
-			temp.Add(knownLanguages[i]);
+			knownLanguageList.Add(knownLanguages[i]);
 		}
 		
 		
 		// Any language without loaded strings falls back to the project default, so
 		// Localization.language is always set to a name from this check or to the default.
-		if (!temp.Contains(_currentLanguage)) {
+		if (!knownLanguageList.Contains(_currentLanguage)) {
 			_currentLanguage = SwitchProjectController.GetInstance().getDefaultLanguage();
 		}
 		Localization.language = _currentLanguage;
