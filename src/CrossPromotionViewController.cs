@@ -469,7 +469,7 @@ public class CrossPromotionViewController : MonoBehaviour
             }
             // Pages are icons divided by button slots, rounded up; 7 icons over 6 buttons give 2
             // pages.
-            currentCategoryOwnedPage = Mathf.CeilToInt((float)fullPageBanner / (float)list_fullPage_crossPromotionBtn.Count);
+            currentCategoryOwnedPage = Mathf.CeilToInt((float)fullPageBanner / list_fullPage_crossPromotionBtn.Count);
         }
     }
     #endregion

@@ -51,7 +51,7 @@ public class ExpViewController : MonoBehaviour {
     {
         uiLabel_Exp.text = currentExp + "/" + requireExp;
         // A requireExp of 0 makes the ratio infinite or NaN, since float division does not throw.
-        updateExpSlider((float)currentExp / (float)requireExp);
+        updateExpSlider((float)currentExp / requireExp);
     }
 
     void updateExpSlider(float f)

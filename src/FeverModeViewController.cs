@@ -279,10 +279,10 @@ public class FeverModeViewController : MonoBehaviour {
 			return;
 		}
 
-		updateFeverModeBtnFrontLayer (true && _inited);
+		updateFeverModeBtnFrontLayer (_inited);
 		// Fill is saved slots over slots needed, e.g. 3 of 5 gives 0.6; a value above the
 		// threshold gives more than 1.
-		_targetValue = ((float)GameData.GetInstance ().currentPlayerData.savedFeverModeSlot / (float)GameController.GetInstance ().slotToFeverMode);
+		_targetValue = ((float)GameData.GetInstance ().currentPlayerData.savedFeverModeSlot / GameController.GetInstance ().slotToFeverMode);
 		if (uis_feverMode.fillAmount != _targetValue) {
 			Debug.Log ("FeverMode: Update btn with difference value");
 			tp_dummy.from.y = uis_feverMode.fillAmount;
