@@ -72,7 +72,7 @@ public class CreatureInfoViewController : MonoBehaviour {
 				}
 				// Next stops at the current level. At level 3, page 2 goes to 3 and page 3 stays
 				// at 3.
-				currentPage = (currentPage + 1 >= GameController.GetCurrentLv()) ? GameController.GetCurrentLv() : currentPage += 1;
+				currentPage = (currentPage + 1 >= GameController.GetCurrentLv()) ? GameController.GetCurrentLv() : currentPage + 1;
 				updatePageInfo();
 				updateBtn();
 				break;
@@ -81,7 +81,7 @@ public class CreatureInfoViewController : MonoBehaviour {
 					AudioSet.playSFX("changePage");
 				}
 				// Previous never goes below page 1.
-				currentPage = (currentPage - 1 < 1) ? 1 : currentPage -= 1;
+				currentPage = (currentPage - 1 < 1) ? 1 : currentPage - 1;
 				updatePageInfo();
 				updateBtn();
 				break;
