@@ -82,13 +82,10 @@ public class CreatureGenerator : MonoBehaviour {
 	}
 	
 	public Vector3 genPosition () {
-		Vector3 result;
-		result = new Vector3(
+		return new Vector3(
 			Random.Range (minV.x, maxV.x),
 			Random.Range (minV.y, maxV.y),
 			Random.Range (minV.z, maxV.z));
-
-		return result;
 	}
 	
 	public void restoreCreature (GameObject go) {

@@ -303,9 +303,7 @@ public class CreaturesResponseController : MonoBehaviour {
 			break;
 		}
 		
-		string namePrefix = string.Empty;
-
-		namePrefix = creatureName+"_"+currentLv + "_"+animationName+"_";
+		string namePrefix = creatureName+"_"+currentLv + "_"+animationName+"_";
 
 
 		uis_root.spriteName = namePrefix+ "0";

@@ -318,16 +318,14 @@ public class FeverModeViewController : MonoBehaviour {
 	
 	public void startFeverModeBtnEff () {
 		for (int i = 0; i < ps_feverBtnEff.Length; i++) {
-			ParticleSystem ps = ps_feverBtnEff [i];
-			ps.emissionRate = 20f;
+			ps_feverBtnEff [i].emissionRate = 20f;
 		}
 		startFeverModeBtnShake ();
 	}
 	
 	public void endFeverModeBtnEff () {
 		for (int i = 0; i < ps_feverBtnEff.Length; i++) {
-			ParticleSystem ps = ps_feverBtnEff [i];
-			ps.emissionRate = 0;
+			ps_feverBtnEff [i].emissionRate = 0;
 		}
 		endFeverModeBtnShake ();
 	}
